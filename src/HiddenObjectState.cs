@@ -1,0 +1,9 @@
+/// <summary>
+/// A hidden object is either not listed, listed, or found.
+/// </summary>
+public enum HiddenObjectState
+{
+    NotInList,
+    InList,
+    Founded,
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Has no behaviour; Start is empty.
+/// </summary>
+public class MultilingualButton : MonoBehaviour {
+
+    void Start()
+    {
+    }
+}
