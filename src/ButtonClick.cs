@@ -372,7 +372,7 @@ public class ButtonClick : MonoBehaviour
 		
 		// Non-Chinese languages replace the localized sprites with the shared grey/light mode
 		// buttons loaded in Start, so the order of these two assignments matters.
-		if (ConfigManager.Instance.Language != LanguageType.Chinese)
+		if (ConfigManager.Instance.Language != LANGUAGETYPE.schinese)
 		{
 			buttonCasualMode.sprite = modeButtonLight;
 			buttonChallengeMode.sprite = modeButtonGrey;
@@ -389,7 +389,7 @@ public class ButtonClick : MonoBehaviour
 		buttonCasualMode.sprite = UIManager.Instance.spriteCasualGray;
 		buttonChallengeMode.sprite = UIManager.Instance.spriteChallengeLight;
 		
-		if (ConfigManager.Instance.Language != LanguageType.Chinese)
+		if (ConfigManager.Instance.Language != LANGUAGETYPE.schinese)
 		{
 			buttonCasualMode.sprite = modeButtonGrey;
 			buttonChallengeMode.sprite = modeButtonLight;
@@ -428,7 +428,7 @@ public class ButtonClick : MonoBehaviour
 			{
 				StateManager.Instance.ChangeState(GAMESTATETYPE.GameStateChangePlayer);					
 			}
-			else if(UIManager.Instance.GetUIFrom("DialogNewPlayerFrom") == UIFROM.DialogNewPlayerFrom_MainMenu)
+			else if(UIManager.Instance.GetUIFrom("DialogNewPlayerFrom") == UIFROM.DialogNewPlayerFrom_FirstLevel)
 			{
 				ClickButtonMainMenuContinue();
 			}

@@ -3,7 +3,7 @@
 /// </summary>
 public enum HiddenObjectState
 {
-    NotInList,
+    None,
     InList,
     Founded,
 }

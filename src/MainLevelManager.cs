@@ -302,7 +302,7 @@ using Debug = System.Diagnostics.Debug;
             string topBoxText = "ITEMS   " + this.foundedCount.ToString() + "/" + UnitySingletonPersistent<LevelManager>.Instance.hiddenObjectList.Count.ToString();
             // Languages other than English show only the "found/total" count without the "ITEMS"
             // label.
-            if (UnitySingletonPersistent<ConfigManager>.Instance.Language != GameLanguage.ENGLISH) {
+            if (UnitySingletonPersistent<ConfigManager>.Instance.Language != LANGUAGETYPE.english) {
                 topBoxText = "" + this.foundedCount.ToString() + "/" + UnitySingletonPersistent<LevelManager>.Instance.hiddenObjectList.Count.ToString();
             }
             

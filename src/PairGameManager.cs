@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnitySingletonPersistent_Namespace;
 using System;
 using System.Collections.Generic;
 using UnityEngine.UI;

@@ -2,23 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum GAMESTATETYPE
-{
-	None,
-	GameStateLogo,
-	GameStateMainMenu,
-	GameStateChangePlayer,
-	GameStateNewPlayer,
-	GameStatePlayLevel,
-	GameStateOptions,
-	GameStateGiftShop,
-	GameStateConfirm,
-	GameStateShowMessage,
-	GameStateMap,
-	GameStateThankYou,
-	GameStateTutorial
-}
-
 /// <summary>
 /// Base for a screen state. stateType must be set by the subclass, because states are found only by
 /// it.
@@ -127,7 +110,7 @@ public class FSMGameStateSystem
 	public void DeleteState(GAMESTATETYPE _stateType)
 	{
         // Check for NullState before deleting
-		if (_stateType == GAMESTATETYPE.None)
+		if (_stateType == GAMESTATETYPE.NullStateType)
 		{
 			Debug.LogError("FSM ERROR: NullStateID is not allowed for a real state");
 			return;
