@@ -1,0 +1,28 @@
+using UnityEngine;
+
+/// <summary>
+/// A level is being played; the level scene's managers do that work.
+/// </summary>
+public class GameStatePlayLevel : FSMGameState
+{
+    public GameStatePlayLevel() : base()
+    {
+        stateType = GAMESTATETYPE.GameStatePlayLevel;
+    }
+
+    public override void OnEnter()
+    {
+
+    }
+
+    public override void OnExit()
+    {
+
+    }
+
+    public override void Update()
+    {
+
+    }
+
+}
