@@ -339,6 +339,7 @@ public static class MainScene
 		s.Level28_AnimalBoard = boards[27]; s.Level29_AnimalBoard = boards[28]; s.Level30_AnimalBoard = boards[29];
 		// The ambience clip comes from Resources when a level plays it.
 		s.ambience = Make.Obj("ambience", go.transform).AddComponent<AudioSource>();
+		s.ambience.loop = true;
 		s.musicTitle = Source(go, "musicTitle", 120f);
 		s.musicDesertSunset = Source(go, "musicDesertSunset", 120f);
 		s.musicPacific = Source(go, "musicPacific", 120f);

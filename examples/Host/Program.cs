@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Text;
@@ -51,7 +50,6 @@ public class HostSession
 
 	void BuildScene(string name)
 	{
-		hovered = null;
 		if (name == "Main")
 		{
 			MainScene.Build();
@@ -63,6 +61,11 @@ public class HostSession
 		else
 		{
 			PuzzleScenes.Build(name);
+		}
+		// Every scene of the game has its Main Camera; a scene built without one gets the standard one.
+		if (Camera.main == null)
+		{
+			Make.Camera();
 		}
 	}
 

@@ -69,7 +69,8 @@ namespace UnityEngine
             if (hasNextInput) input = nextInput;
             hasNextInput = false;
 
-            if (pendingScene != null) LoadPendingScene();
+            // A loaded scene's duplicates that destroy themselves in Awake go before any Start, as in Unity.
+            if (pendingScene != null) { LoadPendingScene(); ApplyDestroys(); }
 
             // Start, until no behaviour is left waiting (a Start may add components).
             for (bool again = true; again; )

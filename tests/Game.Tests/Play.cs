@@ -1,0 +1,62 @@
+using System;
+using System.IO;
+using Xunit;
+
+// The engine stand-in keeps its state in statics: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>A game started from Main as the host starts it, played with the host's own commands.</summary>
+sealed class Play : IDisposable
+{
+	public readonly string SaveDir;
+	readonly StringWriter output = new StringWriter();
+	readonly HostSession session;
+
+	public Play(string saveDir = null)
+	{
+		SaveDir = saveDir ?? Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+		session = new HostSession(SaveDir, output);
+	}
+
+	/// <summary>A first run: through the logos, then a new casual player of that name, who lands on the map.</summary>
+	public static Play WithPlayer(string name)
+	{
+		Play play = new Play();
+		play.Run("wait 7", "type InputField " + name, "click ButtonNewPlayerOk");
+		return play;
+	}
+
+	/// <summary>Runs the commands and returns what they printed.</summary>
+	public string Run(params string[] lines)
+	{
+		int start = output.GetStringBuilder().Length;
+		foreach (string line in lines)
+		{
+			if (!session.Execute(line))
+			{
+				break;
+			}
+		}
+		return output.GetStringBuilder().ToString(start, output.GetStringBuilder().Length - start);
+	}
+
+	public string Show()
+	{
+		return Run("show");
+	}
+
+	public bool Running { get { return session.Running; } }
+
+	public string Saved(string file)
+	{
+		return File.ReadAllText(Path.Combine(SaveDir, file));
+	}
+
+	public void Dispose()
+	{
+		if (Directory.Exists(SaveDir))
+		{
+			Directory.Delete(SaveDir, true);
+		}
+	}
+}
