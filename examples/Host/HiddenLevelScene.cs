@@ -17,6 +17,7 @@ static class HiddenLevelScene
 
 	public static void Build()
 	{
+		Make.CameraAndEventSystem();
 		MainLevelManager manager = Make.Obj("GameManagerObject", null).AddComponent<MainLevelManager>();
 		Transform levels = Make.Obj("Levels", null).transform;
 

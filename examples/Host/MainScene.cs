@@ -11,8 +11,7 @@ public static class MainScene
 {
 	public static void Build()
 	{
-		Make.Camera();
-		Make.Obj("EventSystem", null).AddComponent<EventSystem>();
+		Make.CameraAndEventSystem();
 
 		GameObject canvas = Make.Obj("Canvas", null, 800, 450);
 		canvas.tag = "TagUICanvas";

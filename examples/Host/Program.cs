@@ -62,11 +62,6 @@ public class HostSession
 		{
 			PuzzleScenes.Build(name);
 		}
-		// Every scene of the game has its Main Camera; a scene built without one gets the standard one.
-		if (Camera.main == null)
-		{
-			Make.Camera();
-		}
 	}
 
 	/// <summary>Runs one command; false once the game has quit or "quit" was read.</summary>

@@ -9,6 +9,11 @@ static class PuzzleScenes
 {
 	public static void Build(string sceneName)
 	{
+		if (System.Array.IndexOf(Names, sceneName) < 0)
+		{
+			return;
+		}
+		Make.CameraAndEventSystem();
 		switch (sceneName)
 		{
 			case "Differ": Differ(); break;
@@ -23,6 +28,8 @@ static class PuzzleScenes
 			case "Word": Manager<WordGameManager>(); break;
 		}
 	}
+
+	static readonly string[] Names = { "Differ", "Jigsaw1", "Jigsaw3", "PaperCut", "Pair", "JigsawCircle", "Untangle", "Match3", "ChineseCharacter", "Word" };
 
 	static T Manager<T>() where T : MonoBehaviour
 	{
