@@ -19,6 +19,8 @@ public class Jigsaw3GameManager : MonoBehaviour {
 	GameObject UITimePanel;
 	Text textTimer;
 
+	protected virtual string DescriptionKey { get { return "minigame_jigsaw3_desc"; } }
+
 	// Use this for initialization
 	void Start () 
 	{
@@ -60,7 +62,7 @@ public class Jigsaw3GameManager : MonoBehaviour {
 		UIButtonContinue.SetActive (false);
 		UIButtonMenu.SetActive (true);
 		UIButtonSkip.SetActive (false);
-		UIDescription.GetComponent<Text> ().text = UnitySingletonPersistent<LanguageManager>.Instance.GetValue("minigame_jigsaw3_desc");
+		UIDescription.GetComponent<Text> ().text = UnitySingletonPersistent<LanguageManager>.Instance.GetValue(DescriptionKey);
 	}
 
 	public void ProcessSkip()

@@ -6,8 +6,6 @@ namespace UnityEngine
     // Every message goes to standard error, so that a host's standard output stays readable.
     public static class Debug
     {
-        public static void Log(object message) { Console.Error.WriteLine(message); }
-        public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
     }
 }

@@ -5,12 +5,6 @@ namespace UnityEngine
     {
         static System.Random rng = new System.Random();
 
-        // Seeds the generator, so that a run can be repeated.
-        public static void InitState(int seed)
-        {
-            rng = new System.Random(seed);
-        }
-
         // A whole number from min up to but not including max; min when max equals min.
         public static int Range(int min, int max)
         {

@@ -15,7 +15,6 @@ namespace UnityEngine
         public static Vector3 mousePosition { get { return Engine.input.mousePosition; } }
         public static bool GetMouseButtonDown(int button) { return button == 0 && Engine.input.buttonDown; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && Engine.input.buttonUp; }
-        public static bool GetMouseButton(int button) { return button == 0 && Engine.input.buttonHeld; }
         public static bool GetKeyUp(KeyCode key) { return Engine.input.keysUp != null && Engine.input.keysUp.Contains(key); }
     }
 
