@@ -621,6 +621,7 @@ using Debug = System.Diagnostics.Debug;
         public void CheatCode() {
             if (UnitySingletonPersistent<ConfigManager>.Instance.isDebugMode || UnitySingletonPersistent<PlayerManager>.Instance.IsCheatUser()) {
                 if (Input.GetKeyUp(KeyCode.F2)) {
+                    this.bCleared = true;
                     LevelComplete();
                 } else if (Input.GetKeyUp(KeyCode.F3)) {
                     UnitySingletonPersistent<UIManager>.Instance.dialogMainLevelPanel.transform.Find("ButtonLevelHint").GetComponent<ButtonRecharge>().EndRecharge();
