@@ -10,16 +10,6 @@ public class GameStatePlayLevel : FSMGameState
         stateType = GAMESTATETYPE.GameStatePlayLevel;
     }
 
-    public override void OnEnter()
-    {
-
-    }
-
-    public override void OnExit()
-    {
-
-    }
-
     public override void Update()
     {
 

@@ -168,13 +168,22 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job22_TextsComeFromTheLanguageFile()
+	public void Job22_TextsAndModeButtonsFollowTheLanguage()
 	{
 		using (Play play = new Play())
 		{
-			string screen = play.Run("wait 7", "show");
-			Assert.Contains("EnterName \"Enter your name\"", screen);
-			Assert.Equal("Welcome", LanguageManager.Instance.GetValue("bt_mainmenu_welcome"));
+			File.WriteAllText(Path.Combine(play.SaveDir, "settings.txt"), "language = german\n");
+			using (Play german = new Play(play.SaveDir))
+			{
+				string screen = german.Run("wait 7", "show");
+				Assert.Contains("EnterName \"Enter your name\"", screen);
+				Sprite light = Resources.Load<Sprite>("newplayer_mode_light");
+				UnityEngine.UI.Image challenge = GameObject.Find("ButtonChallengeMode").GetComponent<UnityEngine.UI.Image>();
+				Assert.NotNull(light);
+				Assert.Same(Resources.Load<Sprite>("newplayer_mode_grey"), challenge.sprite);
+				german.Run("click ButtonChallengeMode");
+				Assert.Same(light, challenge.sprite);
+			}
 		}
 	}
 
