@@ -62,10 +62,10 @@ public static class MainScene
 		ui.dialogMainLevelPanel = mainLevelPanel;
 		ui.dialogDifferLevelPanel = differPanel;
 		ui.dialogPuzzleLevelPanel = puzzlePanel;
-		ui.spriteCasualGray = Blank(176, 48);
-		ui.spriteCasualLight = Blank(176, 48);
-		ui.spriteChallengeGray = Blank(176, 48);
-		ui.spriteChallengeLight = Blank(176, 48);
+		ui.spriteCasualGray = Prefabs.Blank("CasualGray", 176, 48);
+		ui.spriteCasualLight = Prefabs.Blank("CasualLight", 176, 48);
+		ui.spriteChallengeGray = Prefabs.Blank("ChallengeGray", 176, 48);
+		ui.spriteChallengeLight = Prefabs.Blank("ChallengeLight", 176, 48);
 		ui.sliderMusic = options.transform.Find("SliderMusic").GetComponent<Slider>();
 		ui.sliderAmbience = options.transform.Find("SliderAmbience").GetComponent<Slider>();
 		ui.sliderSound = options.transform.Find("SliderSound").GetComponent<Slider>();
@@ -397,10 +397,5 @@ public static class MainScene
 		img.fillAmount = 1f;
 		go.AddComponent<ButtonRecharge>().img = img;
 		return go;
-	}
-
-	static Sprite Blank(int w, int h)
-	{
-		return Sprite.Create(new Texture2D(w, h), new Rect(0, 0, w, h), new Vector2(0.5f, 0.5f), 1);
 	}
 }
