@@ -347,7 +347,8 @@ public class HostSession
 		return null;
 	}
 
-	/// <summary>The state, the scene, then every active UI object, indented by depth under the canvas.</summary>
+	/// <summary>The state, the scene, every active UI object, indented by depth under the canvas, then what is
+	/// drawn in the world.</summary>
 	public string Show()
 	{
 		StringBuilder sb = new StringBuilder();
@@ -362,7 +363,49 @@ public class HostSession
 				ShowTree(child, 0, sb);
 			}
 		}
+		foreach (GameObject go in Engine.SceneObjects)
+		{
+			if (go != null && go.transform.parent == null)
+			{
+				ShowWorld(go.transform, 0, sb);
+			}
+		}
 		return sb.ToString();
+	}
+
+	/// <summary>An active object outside the canvas with an enabled SpriteRenderer: name, position, turn about z,
+	/// sprite and alpha; what it holds is indented under it.</summary>
+	static void ShowWorld(Transform t, int depth, StringBuilder sb)
+	{
+		if (!t.gameObject.activeSelf || t.gameObject.tag == "TagUICanvas")
+		{
+			return;
+		}
+		SpriteRenderer sr = t.GetComponent<SpriteRenderer>();
+		if (sr != null && sr.enabled)
+		{
+			sb.Append(' ', depth * 2).Append(t.gameObject.name)
+				.Append(' ').Append(Mathf.RoundToInt(t.position.x)).Append(' ').Append(Mathf.RoundToInt(t.position.y));
+			int turn = Mathf.RoundToInt(t.eulerAngles.z) % 360;
+			if (turn != 0)
+			{
+				sb.Append(" turn=").Append(turn);
+			}
+			if (sr.sprite != null && sr.sprite.name != string.Empty)
+			{
+				sb.Append(" sprite=").Append(sr.sprite.name);
+			}
+			if (sr.color.a < 1)
+			{
+				sb.Append(" alpha=").Append(sr.color.a.ToString("0.##", CultureInfo.InvariantCulture));
+			}
+			sb.Append('\n');
+			depth++;
+		}
+		foreach (Transform child in t)
+		{
+			ShowWorld(child, depth, sb);
+		}
 	}
 
 	static void ShowTree(Transform t, int depth, StringBuilder sb)

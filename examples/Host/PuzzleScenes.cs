@@ -25,7 +25,7 @@ static class PuzzleScenes
 			case "Untangle": Untangle(); break;
 			case "Match3": Manager<GameManager>(); break;
 			case "ChineseCharacter": ChineseCharacter(); break;
-			case "Word": Manager<WordGameManager>(); break;
+			case "Word": Word(); break;
 		}
 	}
 
@@ -110,15 +110,24 @@ static class PuzzleScenes
 		manager.SpriteRopeRed = Prefabs.RopeRed;
 	}
 
-	/// <summary>The background shows its level's picture from the start: the pieces scatter over its size
-	/// before CreateLevel sets it.</summary>
+	/// <summary>The background holds a picture as the editor saved it: the pieces scatter over its size before
+	/// CreateLevel sets the level's own (the three have one size).</summary>
 	static void ChineseCharacter()
 	{
 		ChineseCharacterGameManager manager = Manager<ChineseCharacterGameManager>();
 		GameObject background = Picture("Background", null, 0, 0, 10);
-		int levelID = UnitySingletonPersistent<PlayerManager>.Instance.currentPlayer.currentLevelID;
-		int level = levelID == 38 ? 2 : levelID == 58 ? 3 : 1;
-		background.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("ChineseCharacter_Level" + level + "Background");
+		background.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("ChineseCharacter_Level1Background");
 		manager.backgroundObject = background;
+	}
+
+	/// <summary>The letter sprites, plain and highlighted, blank placeholders named after their letter.</summary>
+	static void Word()
+	{
+		WordGameManager manager = Manager<WordGameManager>();
+		for (char letter = 'A'; letter <= 'Z'; letter++)
+		{
+			typeof(WordGameManager).GetField("spriteChar" + letter).SetValue(manager, Prefabs.Blank(letter.ToString(), 44, 44));
+			typeof(WordGameManager).GetField("spriteCharHightlight" + letter).SetValue(manager, Prefabs.Blank(letter + "_highlight", 44, 44));
+		}
 	}
 }
