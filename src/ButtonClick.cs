@@ -913,10 +913,9 @@ public class ButtonClick : MonoBehaviour
 		textCoins.text = PlayerManager.Instance.currentPlayer.totalCoins.ToString();
 		textCoins.gameObject.SetActive(true);
 						
-		// Walks gifts 1 to 14 only, so gift 15's buy button is never re-shown or re-hidden here
-		// after another purchase. Gifts already bought ('1') are skipped, so their buttons stay
+		// Walks gifts 1 to 15. Gifts already bought ('1') are skipped, so their buttons stay
 		// hidden.
-		for(int i = 1; i < 15; i++)
+		for(int i = 1; i < 16; i++)
 		{
 			if(PlayerManager.Instance.currentPlayer.currentGifts[i-1] == '0')
 			{

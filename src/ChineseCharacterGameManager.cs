@@ -263,13 +263,12 @@ public class ChineseCharacterGameManager : MonoBehaviour
 					}
 					else if(pValue[0].Trim() == "x")
 					{
-						// Convert.ToSingle uses the current culture, so the decimal separator in
-						// the level file must match it.
-						pieces.x = Convert.ToSingle(pValue[1].Trim());
+						// The level file writes a dot for the decimal separator, whatever the culture.
+						pieces.x = Convert.ToSingle(pValue[1].Trim(), System.Globalization.CultureInfo.InvariantCulture);
 					}
 					else if(pValue[0].Trim() == "y")
 					{
-						pieces.y = Convert.ToSingle(pValue[1].Trim());
+						pieces.y = Convert.ToSingle(pValue[1].Trim(), System.Globalization.CultureInfo.InvariantCulture);
 					}
 					else
 					{

@@ -207,7 +207,7 @@ public class DifferManager : MonoBehaviour
         {  
 			Vector3 mousePosition = Input.mousePosition;
             Ray cameraRay = Camera.main.ScreenPointToRay(mousePosition);   
-			RaycastHit2D hit = Physics2D.Raycast(new Vector2(cameraRay.origin.x, cameraRay.origin.y), Vector2.down, 1.0f);
+			RaycastHit2D hit = Physics2D.Raycast(new Vector2(cameraRay.origin.x, cameraRay.origin.y), Vector2.zero);
 			
 			if(hit.collider)
 			{	

@@ -15,15 +15,15 @@ public class GameStateGiftShop : FSMGameState
         Text x = UnitySingletonPersistent<UIManager>.Instance.dialogGift.transform.Find("TextCoins").GetComponent<Text>();
         x.text = UnitySingletonPersistent<PlayerManager>.Instance.currentPlayer.totalCoins.ToString();
 
-        // Gifts are numbered 1 to 14; priceDict is keyed by that number, while currentGifts is
-        // indexed from zero, so it holds at least 14 chars.
-        for (int i = 1; i < 15; i++)
+        // Gifts are numbered 1 to 15; priceDict is keyed by that number, while currentGifts is
+        // indexed from zero, so it holds at least 15 chars.
+        for (int i = 1; i < 16; i++)
         {
             Text y = UnitySingletonPersistent<UIManager>.Instance.dialogGift.transform.Find("TextGift"+i.ToString()).GetComponent<Text>();
             y.text = UnitySingletonPersistent<ConfigManager>.Instance.priceDict[i].ToString();
         }
 
-        for (int i = 1; i < 15; i++)
+        for (int i = 1; i < 16; i++)
         {
             GameObject imgGift = UnitySingletonPersistent<UIManager>.Instance.dialogGift.transform.Find("Gift" + i.ToString()).gameObject;
             GameObject imgButtonBuy = UnitySingletonPersistent<UIManager>.Instance.dialogGift.transform.Find("ButtonBuy" + i.ToString()).gameObject;
@@ -118,7 +118,7 @@ public class GameStateGiftShop : FSMGameState
     /// </summary>
     public void RefreshGiftShop()
     {
-        for (int i = 1; i < 15; i++)
+        for (int i = 1; i < 16; i++)
         {
             GameObject imgGift = UnitySingletonPersistent<UIManager>.Instance.dialogGift.transform.Find("Gift" + i.ToString()).gameObject;
             GameObject imgButtonBuy = UnitySingletonPersistent<UIManager>.Instance.dialogGift.transform.Find("ButtonBuy" + i.ToString()).gameObject;

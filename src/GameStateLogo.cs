@@ -254,9 +254,9 @@ public class GameStateLogo : FSMGameState {
         LoadGameButton("NewPlayerBackground", "ButtonNewPlayerOk", 288, 48);
         LoadGameButton("GiftBackground", "ButtonGiftShopBack", 288, 48);
 
-        // Fourteen buy buttons all share one ButtonBuy image through the overload that takes an
+        // Fifteen buy buttons all share one ButtonBuy image through the overload that takes an
         // image name.
-        for (int i = 1; i < 15; i++)
+        for (int i = 1; i < 16; i++)
         {
             LoadGameButton("GiftBackground", "ButtonBuy" + i.ToString(), "ButtonBuy", 176, 48);
         }

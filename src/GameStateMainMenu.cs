@@ -12,12 +12,13 @@ public class GameStateMainMenu : FSMGameState {
 
     public override void OnEnter()
     {
-        // This only changes state; execution continues, so the main menu below is still set up.
+        // The message replaces the main menu, so nothing below is set up.
         if (SystemInfo.graphicsDeviceType.ToString().StartsWith("Direct3D") && SystemInfo.graphicsShaderLevel < 20)
         {
             UnitySingletonPersistent<UIManager>.Instance.messageFrom = "Exit";
             UnitySingletonPersistent<UIManager>.Instance.messageText = "Your video card does not support this game.";
             UnitySingletonPersistent<StateManager>.Instance.ChangeState(GAMESTATETYPE.GameStateShowMessage);
+            return;
         }
 
         // Forces a 16:9 camera regardless of the window shape.

@@ -751,13 +751,12 @@ public class Jigsaw1GameManager : MonoBehaviour {
 					} 
 					else if (oneObject [0].Trim () == "x") 
 					{
-						// Convert.ToSingle parses with the current culture, so the decimal
-						// separator the file uses must match that culture.
-						piece.x = System.Convert.ToSingle (oneObject [1].Trim ());
+						// The level file writes a dot for the decimal separator, whatever the culture.
+						piece.x = System.Convert.ToSingle (oneObject [1].Trim (), System.Globalization.CultureInfo.InvariantCulture);
 					} 
 					else if (oneObject [0].Trim () == "y") 
 					{
-						piece.y = System.Convert.ToSingle (oneObject [1].Trim ());
+						piece.y = System.Convert.ToSingle (oneObject [1].Trim (), System.Globalization.CultureInfo.InvariantCulture);
 					}
 					else
 					{

@@ -248,8 +248,8 @@ public class JigsawCircleGameManager : MonoBehaviour {
 		if (Input.GetMouseButtonUp (0)) {
 			Vector3 v = Input.mousePosition;
 			Ray ray = Camera.main.ScreenPointToRay (v);
-			// A short 2D ray cast from the click point picks the tile collider under the cursor.
-			RaycastHit2D hit = Physics2D.Raycast (new Vector2 (ray.origin.x, ray.origin.y), -Vector2.up, 1f);
+			// A 2D ray cast with no direction from the click point picks the tile collider under the cursor.
+			RaycastHit2D hit = Physics2D.Raycast (new Vector2 (ray.origin.x, ray.origin.y), Vector2.zero);
 			if (hit.collider) {
 				JigsawCirclePiece script = hit.collider.GetComponent<JigsawCirclePiece> ();
 				// Assumes every hit collider carries a JigsawCirclePiece.

@@ -644,10 +644,9 @@ using Debug = System.Diagnostics.Debug;
 
                     Ray ray = Camera.main.ScreenPointToRay(mousePos);
 
-                    // This is a short 2D ray cast downward from the mouse's world point. It picks
-                    // the 2D collider under the cursor and ignores clicks that land on UI
-                    // elements.
-                    RaycastHit2D hit2D = Physics2D.Raycast(new Vector2(ray.origin.x, ray.origin.y), Vector2.down, 1.0f);
+                    // A 2D ray cast with no direction from the mouse's world point picks the 2D
+                    // collider under the cursor; clicks that land on UI elements are ignored.
+                    RaycastHit2D hit2D = Physics2D.Raycast(new Vector2(ray.origin.x, ray.origin.y), Vector2.zero);
                     if (hit2D.collider) {
                         HiddenItem ho = hit2D.collider.GetComponent<HiddenItem>();
                         if (ho != null) {
@@ -660,9 +659,9 @@ using Debug = System.Diagnostics.Debug;
 
         public void IsHiddenObject(HiddenItem item) {
             int _currentLevelID = (UnitySingletonPersistent<PlayerManager>.Instance.currentPlayer.currentLevelID + 1) / 2;
-            // In the first scene, clicks are ignored until the first tutorial has been shown, i.e.
-            // during the opening 2 seconds.
-            if (_currentLevelID == 1 && !this.bShowTutorial1) {
+            // In level 1, the only level with the tutorial, clicks are ignored until the first
+            // tutorial has been shown, i.e. during the opening 2 seconds.
+            if (UnitySingletonPersistent<PlayerManager>.Instance.currentPlayer.currentLevelID == 1 && !this.bShowTutorial1) {
                 return;
             }
 
@@ -1066,9 +1065,10 @@ using Debug = System.Diagnostics.Debug;
             for (int i = 0; i < UnitySingletonPersistent<LevelManager>.Instance.hiddenObjectList.Count; i++) {
                 HiddenObject ho = UnitySingletonPersistent<LevelManager>.Instance.hiddenObjectList[i];
                 if (ho.HOState == HiddenObjectState.InList) {
-                    // The brackets are stripped, so a multi-ID entry like "[3][7]" becomes "37"
-                    // and is looked up as a single ID.
-                    SetSidebarButtonByID(ho.IDs.Replace("[", string.Empty).Replace("]", string.Empty));
+                    // Each ID of a multi-ID entry like "[3][7]" is looked up on its own.
+                    foreach (string id in ho.IDs.Split(new char[] { '[', ']' }, StringSplitOptions.RemoveEmptyEntries)) {
+                        SetSidebarButtonByID(id);
+                    }
                 }
             }
 

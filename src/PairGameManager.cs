@@ -240,9 +240,9 @@ public class PairGameManager : MonoBehaviour {
 		{
 			Vector3 ScreenMousePosition = Input.mousePosition;
 			Ray ray = Camera.main.ScreenPointToRay(ScreenMousePosition);
-			// This is a short 2D cast from the click point to find the card collider under the
+			// A 2D cast with no direction from the click point finds the card collider under the
 			// cursor.
-			RaycastHit2D hit2D = Physics2D.Raycast(new Vector2(ray.origin.x, ray.origin.y), Vector2.down, 1f);
+			RaycastHit2D hit2D = Physics2D.Raycast(new Vector2(ray.origin.x, ray.origin.y), Vector2.zero);
 			if(hit2D.collider)
 			{
 				PairItem pairItem = hit2D.collider.GetComponent<PairItem>();

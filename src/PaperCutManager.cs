@@ -161,7 +161,7 @@ public class PaperCutManager : MonoBehaviour {
         {
             Vector3 ScreenMousePosition = Input.mousePosition;
             Ray ray = Camera.main.ScreenPointToRay(ScreenMousePosition);
-            RaycastHit2D hit2D = Physics2D.Raycast(new Vector2(ray.origin.x, ray.origin.y), Vector2.down, 1f);
+            RaycastHit2D hit2D = Physics2D.Raycast(new Vector2(ray.origin.x, ray.origin.y), Vector2.zero);
             if(hit2D.collider)
             {
 				SpriteRenderer sr = hit2D.collider.GetComponent<SpriteRenderer>();

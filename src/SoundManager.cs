@@ -371,8 +371,8 @@ public class SoundManager : UnitySingletonPersistent<SoundManager>
 			newMusic = musicExtTitle;
 		}
        
-		// same music -> do nothing
-		if (newMusic == currentMusic && currentMusic.music.isPlaying) {
+		// same music, not fading out -> do nothing
+		if (newMusic == currentMusic && currentMusic.music.isPlaying && !currentMusic.isFadeOut) {
 			return;
 		}
        

@@ -51,7 +51,7 @@ public class UnitySingletonPersistent<T>:MonoBehaviour where T:Component
             instance = this as T;
             
         }
-        else
+        else if (instance != this)
         {
             // A second copy destroys its whole GameObject, including any other components on it.
             Destroy(gameObject);

@@ -352,9 +352,9 @@ public class UntangleGameManager : MonoBehaviour
     {
       Vector3 mousePosition = Input.mousePosition;
       Ray ray = Camera.main.ScreenPointToRay(mousePosition);
-      // A short downward 2D ray from the pointer's world point picks whichever collider lies
+      // A 2D ray with no direction from the pointer's world point picks whichever collider lies
       // there; only objects tagged as untangle nodes can be grabbed.
-      RaycastHit2D hitinfo = Physics2D.Raycast(new Vector2(ray.origin.x, ray.origin.y), Vector2.down, 3f);
+      RaycastHit2D hitinfo = Physics2D.Raycast(new Vector2(ray.origin.x, ray.origin.y), Vector2.zero);
       if (hitinfo.collider && hitinfo.collider.tag == "TagUntangleButton")
       {
         this.dragedButton = hitinfo.collider.gameObject;

@@ -997,10 +997,10 @@ public class WordGameManager : MonoBehaviour
 		if (Input.GetMouseButtonDown (0)) {
 			Vector3 mPos = Input.mousePosition;
 			Ray ray = Camera.main.ScreenPointToRay (mPos);
-			// A zero-length-ish 2D ray cast straight down from the camera ray origin acts as a
+			// A 2D ray cast with no direction from the camera ray origin acts as a
 			// point test for the cell collider under the pointer; cells need 2D colliders for
 			// selection to work.
-			RaycastHit2D hit = Physics2D.Raycast (new Vector2 (ray.origin.x, ray.origin.y), Vector2.down, 1.0f);
+			RaycastHit2D hit = Physics2D.Raycast (new Vector2 (ray.origin.x, ray.origin.y), Vector2.zero);
 			
 			if (hit.collider) {
 				bMouseDown = true;
@@ -1017,7 +1017,7 @@ public class WordGameManager : MonoBehaviour
 		if (Input.GetMouseButtonUp (0)) {
 			Vector3 mPos = Input.mousePosition;
 			Ray ray = Camera.main.ScreenPointToRay (mPos);
-			RaycastHit2D hit = Physics2D.Raycast (new Vector2 (ray.origin.x, ray.origin.y), Vector2.down, 1.0f);
+			RaycastHit2D hit = Physics2D.Raycast (new Vector2 (ray.origin.x, ray.origin.y), Vector2.zero);
 			
 			if (bMouseDown == true) {
 				if (hit.collider) {
@@ -1111,7 +1111,7 @@ public class WordGameManager : MonoBehaviour
 		if (bMouseDown == true) {
 			Vector3 mPos = Input.mousePosition;
 			Ray ray = Camera.main.ScreenPointToRay (mPos);
-			RaycastHit2D hit = Physics2D.Raycast (new Vector2 (ray.origin.x, ray.origin.y), Vector2.down, 1.0f);
+			RaycastHit2D hit = Physics2D.Raycast (new Vector2 (ray.origin.x, ray.origin.y), Vector2.zero);
 
 
 			if (hit.collider) {

@@ -155,10 +155,10 @@ public static class MainScene
 		Transform t = d.transform;
 		Label("Title", t, 0, 380, "title_giftshop");
 		Label("TextCoins", t, 500, 380, null);
-		for (int i = 1; i < 15; i++)
+		for (int i = 1; i < 16; i++)
 		{
-			float x = -600 + ((i - 1) % 7) * 200;
-			float y = i <= 7 ? 180 : -160;
+			float x = -700 + ((i - 1) % 8) * 200;
+			float y = i <= 8 ? 180 : -160;
 			Panel("Gift" + i, t, x, y);
 			Label("TextGift" + i, t, x, y - 90, null);
 			Button("ButtonBuy" + i, t, x, y - 140);

@@ -150,7 +150,7 @@ namespace UnityEngine
             return result;
         }
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity)
         {
             RaycastHit2D[] all = RaycastAll(origin, direction, distance);
             return all.Length > 0 ? all[0] : new RaycastHit2D();

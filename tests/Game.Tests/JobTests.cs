@@ -86,6 +86,8 @@ public class JobTests
 			Assert.Contains("Gift3", shop);
 			Assert.DoesNotContain("ButtonBuy14", shop);
 			Assert.Contains("currentGifts = 001000000000000", play.Saved("player_cheat.txt"));
+			Assert.Contains("ButtonBuy15", play.Run("key F6", "show"));
+			Assert.DoesNotContain("ButtonBuy15", play.Run("click ButtonBuy14", "show"));
 			Assert.Contains("TextCoins \"0\"", play.Run("key F7", "show"));
 			Assert.Contains("state GameStateMainMenu", play.Run("click ButtonGiftShopBack", "show"));
 		}
@@ -162,8 +164,10 @@ public class JobTests
 			play.Run("click ButtonMapMenu", "click ButtonMainMenuOptions", "slide SliderMusic 0.4", "slide SliderSound 0.6");
 			Assert.Equal(0.4f, SoundManager.Instance.musicTitle.volume, 3);
 			Assert.Equal(0.6f, AudioListener.volume, 3);
-			play.Run("click ButtonOptionsBack", "click ButtonMainMenuContinue", "click Place1", "wait 3");
+			play.Run("click ButtonOptionsBack", "click ButtonMainMenuContinue", "click Place1", "wait 0.5");
 			Assert.True(SoundManager.Instance.ambience.isPlaying);
+			play.Run("click ButtonLevelMenu", "click ButtonPopMenuMainmenu", "wait 2");
+			Assert.True(SoundManager.Instance.musicTitle.isPlaying);
 		}
 	}
 

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -45,7 +46,12 @@ public class LevelJobTests
 		{
 			PlayerManager.Instance.currentPlayer.currentLevelID = 3;
 			PlayerManager.Instance.currentPlayer.currentProgress = 0;
-			Assert.Contains("ButtonLevelHint fill=0\n", play.Run("click ButtonMapMenu", "click ButtonMainMenuContinue", "wait 1", "click ButtonLevelHint", "show"));
+			play.Run("click ButtonMapMenu", "click ButtonMainMenuContinue", "wait 1");
+			HiddenItem kite = GameObject.Find("Level2_sub1_id1").GetComponent<HiddenItem>();
+			Vector3 above = kite.transform.position + new Vector3(0, 40.5f, 0);
+			play.Run(string.Format(CultureInfo.InvariantCulture, "down {0} {1}", above.x, above.y), "up 0 0");
+			Assert.False(kite.bFounded);
+			Assert.Contains("ButtonLevelHint fill=0\n", play.Run("click ButtonLevelHint", "show"));
 			Assert.Contains("ButtonLevelHint fill=1\n", play.Run("wait 15.5", "show"));
 			Assert.Contains("ButtonLevelSuperHint fill=0\n", play.Run("click ButtonLevelSuperHint", "show"));
 			Assert.True(GameObject.Find("Level2_sub1_id1").GetComponent<HiddenItem>().IsFlicker);

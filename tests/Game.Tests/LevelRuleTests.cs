@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -95,6 +97,53 @@ public class LevelRuleTests
 			new GameObject().AddComponent<WordGameManager>().ReadWordLevel(1, ref grid, ref words);
 			Assert.Equal(8, words.Count);
 			Assert.All(words, word => Assert.True(InGrid(grid, word), word + " is not in the grid"));
+		}
+	}
+
+	[Fact]
+	public void LevelFilesReadADotAsTheDecimalSeparatorInAnyCulture()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		string folder = Path.Combine(Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid().ToString("N"));
+		using (new Play())
+		{
+			Directory.CreateDirectory(Path.Combine(folder, "Level"));
+			File.WriteAllText(Path.Combine(folder, "Level", "Jigsaw1-level1.txt"), "object = id:1, x:-120.5, y:60.25\n");
+			File.WriteAllText(Path.Combine(folder, "Level", "ChineseCharacter-level1.txt"), "object = id:1, x:-80.5, y:0.75\n");
+			Engine.resourcesPath = folder;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			try
+			{
+				List<PIECESTRUCE> jigsaw = new List<PIECESTRUCE>();
+				new GameObject().AddComponent<Jigsaw1GameManager>().ReadLevel(1, ref jigsaw);
+				Assert.Equal(-120.5f, jigsaw[0].x);
+				Assert.Equal(60.25f, jigsaw[0].y);
+				List<PIECESTRUCE> character = new List<PIECESTRUCE>();
+				new GameObject().AddComponent<ChineseCharacterGameManager>().ReadLevel(1, ref character);
+				Assert.Equal(-80.5f, character[0].x);
+				Assert.Equal(0.75f, character[0].y);
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+				Directory.Delete(folder, true);
+			}
+		}
+	}
+
+	[Fact]
+	public void EachIdOfAListedItemLightsTheSideBarButtonOfItsSubScene()
+	{
+		using (Play play = Play.WithPlayer("Ann"))
+		{
+			PlayerManager.Instance.currentPlayer.currentLevelID = 3;
+			PlayerManager.Instance.currentPlayer.currentProgress = 0;
+			play.Run("click ButtonMapMenu", "click ButtonMainMenuContinue", "wait 1");
+			// The bucket, the only listed item in sub-scene 2, listed as two objects: one in the main view, one in sub-scene 2.
+			LevelManager.Instance.hiddenObjectList.Find(ho => ho.IDs == "[2]").IDs = "[3][2]";
+			string open = play.Run("click ButtonSub2", "down Level2_sub2_catB", "up 0 0", "wait 2", "show");
+			Assert.Contains("ButtonSub2", open);
+			Assert.Contains("Level2_sub2_id2", open);
 		}
 	}
 

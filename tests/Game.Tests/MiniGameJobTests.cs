@@ -41,6 +41,12 @@ public class MiniGameJobTests
 		return new[] { At("down", p), At("up", p) };
 	}
 
+	/// <summary>Half a unit above the top of the object's box, where a press finds nothing.</summary>
+	static Vector3 JustAbove(Component c)
+	{
+		return c.transform.position + new Vector3(0, c.GetComponent<BoxCollider2D>().size.y * c.transform.lossyScale.y / 2 + 0.5f, 0);
+	}
+
 	static MyFlyParticle Particle()
 	{
 		return (MyFlyParticle)UnityEngine.Object.FindObjectOfType(typeof(MyFlyParticle));
@@ -82,6 +88,8 @@ public class MiniGameJobTests
 			string start = play.Show();
 			Assert.Contains("state GameStatePlayLevel, scene Differ", start);
 			Assert.Contains("two pictures (10)", start);
+			play.Run(Press(JustAbove(GameObject.Find("Difference1Right").transform)));
+			Assert.Contains("two pictures (10)", play.Show());
 			Assert.Contains("two pictures (9)", play.Run("down Difference1Right", "up Difference1Right", "down Difference1Left", "up Difference1Left", "show"));
 			Vector2[] checks = Objects<SpriteRenderer>().Where(s => s.name == "PrefabChecked(Clone)").Select(s => (Vector2)s.transform.position).ToArray();
 			Assert.Equal(2, checks.Length);
@@ -140,6 +148,7 @@ public class MiniGameJobTests
 		{
 			Assert.Contains("paper cut (5)", play.Show());
 			SpriteRenderer animal = GameObject.Find("Animal1").GetComponent<SpriteRenderer>();
+			play.Run(Press(JustAbove(animal)));
 			Assert.False(animal.enabled);
 			Assert.Contains("paper cut (4)", play.Run("down Animal1", "up Animal1", "down Animal1", "up Animal1", "show"));
 			Assert.True(animal.enabled);
@@ -163,6 +172,8 @@ public class MiniGameJobTests
 			PairItem twin = cards.First(c => c != card && c.id == card.id);
 			PairItem other = cards.First(c => c.id != card.id);
 			Sprite cover = game.SpriteLevelCover;
+			play.Run(Press(JustAbove(cards.OrderBy(c => c.transform.position.y).Last())));
+			Assert.Null(game.selectedPairItem1);
 			play.Run(Press(card.transform.position));
 			play.Run("wait 0.5");
 			play.Run(Press(other.transform.position));
@@ -199,6 +210,10 @@ public class MiniGameJobTests
 			int angle = tile.angle;
 			Assert.InRange(angle, 1, 3);
 			Assert.Equal((360 - 90 * angle) % 360, turn(tile.transform));
+			JigsawCirclePiece top = tiles.OrderBy(t => t.transform.position.y).Last();
+			int topAngle = top.angle;
+			play.Run(Press(JustAbove(top)));
+			Assert.Equal(topAngle, top.angle);
 			play.Run(Press(tile.transform.position));
 			Assert.Equal((angle + 1) % 4, tile.angle);
 			Assert.Equal((360 - 90 * (angle + 1)) % 360, turn(tile.transform));
@@ -224,6 +239,9 @@ public class MiniGameJobTests
 		using (Play play = MiniGame(14))
 		{
 			UntangleGameManager game = GameObject.Find("GameManagerObject").GetComponent<UntangleGameManager>();
+			Vector3 node = game.ButtonArray[0].transform.position;
+			play.Run(Drag(JustAbove(game.ButtonArray[0].transform), new Vector3(0, -300, 0)));
+			Assert.Equal(node, game.ButtonArray[0].transform.position);
 			// A press takes the first node created under it: one moved by mistake has a lower ID, and goes to its place later.
 			Action<int, Vector3> move = (i, to) =>
 			{
@@ -293,6 +311,8 @@ public class MiniGameJobTests
 			Assert.NotNull(first);
 			WordWord listed = game.wordObjectList.Single(w => w.wordText == word.ToLower());
 
+			play.Run(Drag(JustAbove(first), last.transform.position));
+			Assert.False(listed.isDeleted);
 			play.Run(Drag(first.transform.position, beforeLast.transform.position));
 			Assert.False(listed.isDeleted);
 			play.Run(Drag(first.transform.position, last.transform.position));

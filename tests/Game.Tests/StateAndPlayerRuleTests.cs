@@ -1,7 +1,8 @@
 using System;
+using UnityEngine;
 using Xunit;
 
-/// <summary>The rules the menus rest on: the screen state machine, the players' list and files, the texts by language.</summary>
+/// <summary>The rules the menus rest on: the screen state machine, the kept singletons, the players' list and files, the texts by language.</summary>
 public class StateAndPlayerRuleTests
 {
 	class Screen : FSMGameState
@@ -45,6 +46,33 @@ public class StateAndPlayerRuleTests
 		Assert.Throws<InvalidOperationException>(() => fsm.PopState());
 		fsm.DeleteState(GAMESTATETYPE.GameStateOptions);
 		Assert.Null(fsm.GetState(GAMESTATETYPE.GameStateOptions));
+	}
+
+	class Keeper : UnitySingletonPersistent<Keeper>
+	{
+	}
+
+	class KeeperReader : MonoBehaviour
+	{
+		public void Awake()
+		{
+			Assert.NotNull(Keeper.Instance);
+		}
+	}
+
+	[Fact]
+	public void ASingletonReadBeforeItsOwnAwakeStays()
+	{
+		using (new Play())
+		{
+			// Made together, as a scene's objects are: the reader's Awake runs first.
+			GameObject prefab = Engine.CreatePrefab("TestKeeper");
+			prefab.AddComponent<KeeperReader>();
+			prefab.AddComponent<Keeper>();
+			GameObject made = (GameObject)UnityEngine.Object.Instantiate(prefab);
+			Engine.RunFrame(1f / 60f);
+			Assert.Same(made.GetComponent<Keeper>(), Keeper.Instance);
+		}
 	}
 
 	[Fact]
