@@ -404,9 +404,9 @@ public class ButtonClick : MonoBehaviour
 	{
 		InputField inputField = UIManager.Instance.dialogNewPlayer.transform.Find("InputField").GetComponent<InputField>();
 
-		// A blank or whitespace-only name is silently ignored; names are trimmed before the
-		// duplicate check and creation.
-		if (inputField.text.Trim() == string.Empty)
+		// A blank or whitespace-only name, or one that a file name cannot hold, is silently
+		// ignored; names are trimmed before the duplicate check and creation.
+		if (inputField.text.Trim() == string.Empty || inputField.text.Trim().IndexOfAny(System.IO.Path.GetInvalidFileNameChars()) >= 0)
 		{
 			return;
 		}

@@ -174,6 +174,10 @@ using Debug = System.Diagnostics.Debug;
 
         private IEnumerator StartComplete(float _delaySeconds) {
             yield return new WaitForSeconds(_delaySeconds);
+            // A pause menu or gift shop opened meanwhile holds the level-complete screen until play resumes.
+            while (UnitySingletonPersistent<LevelManager>.Instance.bPaused) {
+                yield return null;
+            }
             LevelComplete();
         }
 

@@ -25,6 +25,8 @@ public class JobTests
 		{
 			Assert.Contains("state GameStateNewPlayer", play.Run("wait 7", "show"));
 			Assert.Contains("state GameStateNewPlayer", play.Run("type InputField  ", "click ButtonNewPlayerOk", "show"));
+			Assert.Contains("state GameStateNewPlayer", play.Run("type InputField AC/DC", "click ButtonNewPlayerOk", "show"));
+			Assert.Empty(ConfigManager.Instance.userList);
 			Assert.Contains("state GameStateMap", play.Run("type InputField Ann", "click ButtonChallengeMode", "click ButtonNewPlayerOk", "show"));
 			Assert.Contains("gameMode = challenge", play.Saved("player_Ann.txt"));
 

@@ -26,7 +26,10 @@ public class LevelJobTests
 			Assert.Contains("Text \"You have enough coins for a gift", third);
 
 			string complete = play.Run("click ButtonTutorialOk", "click ButtonSub4", "down Level1_sub4_id7", "down Level1_sub4_animalboard", "wait 2",
-				"down Level1_sub1_id5", "down Level1_sub1_id3", "down Level1_sub1_id8", "down Level1_sub1_id9", "up 0 0", "wait 4", "show");
+				"down Level1_sub1_id5", "down Level1_sub1_id3", "down Level1_sub1_id8", "down Level1_sub1_id9", "up 0 0", "click ButtonLevelMenu", "wait 4", "show");
+			Assert.DoesNotContain("LevelCompleteBackground", complete);
+			complete = play.Run("click ButtonPopMenuResume", "wait 0.5", "show");
+			Assert.DoesNotContain("PopMenuBackground", complete);
 			Assert.Contains("LevelCompleteBackground", complete);
 			Assert.Contains("Star3", complete);
 			Assert.Contains("CoinText \"2200\"", complete);
