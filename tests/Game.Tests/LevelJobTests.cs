@@ -1,4 +1,3 @@
-using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -45,14 +44,10 @@ public class LevelJobTests
 	[Fact]
 	public void Job09b_HiddenObjectLevelHintsPauseMenuAndGiftShop()
 	{
-		using (Play play = Play.WithPlayer("Ann"))
+		using (Play play = Play.AtLevel(3))
 		{
-			PlayerManager.Instance.currentPlayer.currentLevelID = 3;
-			PlayerManager.Instance.currentPlayer.currentProgress = 0;
-			play.Run("click ButtonMapMenu", "click ButtonMainMenuContinue", "wait 1");
 			HiddenItem kite = GameObject.Find("Level2_sub1_id1").GetComponent<HiddenItem>();
-			Vector3 above = kite.transform.position + new Vector3(0, 40.5f, 0);
-			play.Run(string.Format(CultureInfo.InvariantCulture, "down {0} {1}", above.x, above.y), "up 0 0");
+			play.Run(Play.Press(Play.JustAbove(kite)));
 			Assert.False(kite.bFounded);
 			Assert.Contains("ButtonLevelHint fill=0\n", play.Run("click ButtonLevelHint", "show"));
 			Assert.Contains("ButtonLevelHint fill=1\n", play.Run("wait 15.5", "show"));

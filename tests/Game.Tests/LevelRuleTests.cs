@@ -134,11 +134,8 @@ public class LevelRuleTests
 	[Fact]
 	public void EachIdOfAListedItemLightsTheSideBarButtonOfItsSubScene()
 	{
-		using (Play play = Play.WithPlayer("Ann"))
+		using (Play play = Play.AtLevel(3))
 		{
-			PlayerManager.Instance.currentPlayer.currentLevelID = 3;
-			PlayerManager.Instance.currentPlayer.currentProgress = 0;
-			play.Run("click ButtonMapMenu", "click ButtonMainMenuContinue", "wait 1");
 			// The bucket, the only listed item in sub-scene 2, listed as two objects: one in the main view, one in sub-scene 2.
 			LevelManager.Instance.hiddenObjectList.Find(ho => ho.IDs == "[2]").IDs = "[3][2]";
 			string open = play.Run("click ButtonSub2", "down Level2_sub2_catB", "up 0 0", "wait 2", "show");

@@ -6,45 +6,20 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 /// <summary>One short test for each mini-game job of the plan (11 to 19), played through the host's commands.</summary>
 public class MiniGameJobTests
 {
-	/// <summary>A new player whose level is a mini-game, sent there by Continue as a player coming back would be.</summary>
-	static Play MiniGame(int levelID, string player = "Ann")
-	{
-		Play play = Play.WithPlayer(player);
-		PlayerManager.Instance.currentPlayer.currentLevelID = levelID;
-		PlayerManager.Instance.currentPlayer.currentProgress = 0;
-		play.Run("click ButtonMapMenu", "click ButtonMainMenuContinue", "wait 1");
-		return play;
-	}
-
 	/// <summary>Every component of that type on a scene object, active or not.</summary>
 	static List<T> Objects<T>() where T : Component
 	{
 		return Engine.SceneObjects.Select(go => go.GetComponent<T>()).Where(c => c != null).ToList();
 	}
 
-	static string At(string command, Vector3 p)
-	{
-		return command + " " + p.x.ToString(CultureInfo.InvariantCulture) + " " + p.y.ToString(CultureInfo.InvariantCulture);
-	}
-
 	static string[] Drag(Vector3 from, Vector3 to)
 	{
 		return new[] { At("down", from), At("move", to), At("up", to) };
-	}
-
-	static string[] Press(Vector3 p)
-	{
-		return new[] { At("down", p), At("up", p) };
-	}
-
-	/// <summary>Half a unit above the top of the object's box, where a press finds nothing.</summary>
-	static Vector3 JustAbove(Component c)
-	{
-		return c.transform.position + new Vector3(0, c.GetComponent<BoxCollider2D>().size.y * c.transform.lossyScale.y / 2 + 0.5f, 0);
 	}
 
 	static MyFlyParticle Particle()
@@ -83,7 +58,7 @@ public class MiniGameJobTests
 	[Fact]
 	public void Job11_DifferFindsMirrorsHintsCountsDownThenSkipsToTheMap()
 	{
-		using (Play play = MiniGame(2))
+		using (Play play = AtLevel(2))
 		{
 			string start = play.Show();
 			Assert.Contains("state GameStatePlayLevel, scene Differ", start);
@@ -123,7 +98,7 @@ public class MiniGameJobTests
 	[Fact]
 	public void Job12_Jigsaw1PiecesGoOntoTheirOutlinesFromTheLevelFile()
 	{
-		using (Play play = MiniGame(4))
+		using (Play play = AtLevel(4))
 		{
 			Dictionary<int, Vector3> outlines = Outlines("Jigsaw1-level1.txt");
 			Assert.Equal(outlines.Count, Objects<Jigsaw1ColorPiece>().Count);
@@ -144,7 +119,7 @@ public class MiniGameJobTests
 	[Fact]
 	public void Job13_PaperCutFindsHiddenAnimalsAndHints()
 	{
-		using (Play play = MiniGame(8))
+		using (Play play = AtLevel(8))
 		{
 			Assert.Contains("paper cut (5)", play.Show());
 			SpriteRenderer animal = GameObject.Find("Animal1").GetComponent<SpriteRenderer>();
@@ -163,7 +138,7 @@ public class MiniGameJobTests
 	[Fact]
 	public void Job14_PairKeepsAMatchOpenTurnsOthersBackAndF2EndsItForTheCheatPlayer()
 	{
-		using (Play play = MiniGame(10, "cheat"))
+		using (Play play = AtLevel(10, "cheat"))
 		{
 			PairGameManager game = GameObject.Find("GameManagerObject").GetComponent<PairGameManager>();
 			List<PairItem> cards = Objects<PairItem>();
@@ -201,7 +176,7 @@ public class MiniGameJobTests
 	[Fact]
 	public void Job15_JigsawCircleTilesTurnByAStepUntilAllAreUpright()
 	{
-		using (Play play = MiniGame(12))
+		using (Play play = AtLevel(12))
 		{
 			Func<Transform, float> turn = t => Mathf.Round(t.eulerAngles.z + 360) % 360;
 			List<JigsawCirclePiece> tiles = Objects<JigsawCirclePiece>();
@@ -236,7 +211,7 @@ public class MiniGameJobTests
 	{
 		// A crossing-free drawing of the game's twelve nodes and twenty ropes, node by node.
 		float[,] free = { { -400, -200 }, { -120, 290 }, { 240, 80 }, { 320, -130 }, { 40, 290 }, { -80, 220 }, { 80, 10 }, { 400, -200 }, { 120, -60 }, { -240, 80 }, { -40, 150 }, { 200, 10 } };
-		using (Play play = MiniGame(14))
+		using (Play play = AtLevel(14))
 		{
 			UntangleGameManager game = GameObject.Find("GameManagerObject").GetComponent<UntangleGameManager>();
 			Vector3 node = game.ButtonArray[0].transform.position;
@@ -268,7 +243,7 @@ public class MiniGameJobTests
 	[Fact]
 	public void Job17_ChineseCharacterPiecePlacedOnlyOnItsOutline()
 	{
-		using (Play play = MiniGame(18))
+		using (Play play = AtLevel(18))
 		{
 			Dictionary<int, Vector3> outlines = Outlines("ChineseCharacter-level1.txt");
 			Jigsaw1ColorPiece missed = DragPiece(play, p => outlines[p.id] + new Vector3(60, 0, 0));
@@ -286,7 +261,7 @@ public class MiniGameJobTests
 	[Fact]
 	public void Job18_WordDraggedInALineOverAListedWordIsCrossedOut()
 	{
-		using (Play play = MiniGame(20))
+		using (Play play = AtLevel(20))
 		{
 			WordGameManager game = GameObject.Find("GameManagerObject").GetComponent<WordGameManager>();
 			string word = Regex.Match(File.ReadAllText(Path.Combine(Engine.resourcesPath, "Level", "word-level1.txt")), @"word=(\w+)").Groups[1].Value;
@@ -327,7 +302,7 @@ public class MiniGameJobTests
 	{
 		foreach (int level in new[] { 6, 16 })
 		{
-			using (Play play = MiniGame(level))
+			using (Play play = AtLevel(level))
 			{
 				string start = play.Show();
 				Assert.Contains(level == 6 ? "scene Jigsaw3" : "scene Match3", start);

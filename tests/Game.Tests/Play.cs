@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 // The engine stand-in keeps its state in statics: one test at a time.
@@ -24,6 +26,33 @@ sealed class Play : IDisposable
 		Play play = new Play();
 		play.Run("wait 7", "type InputField " + name, "click ButtonNewPlayerOk");
 		return play;
+	}
+
+	/// <summary>A new player whose level is that one, sent there by Continue as a player coming back would be.</summary>
+	public static Play AtLevel(int levelID, string player = "Ann")
+	{
+		Play play = WithPlayer(player);
+		PlayerManager.Instance.currentPlayer.currentLevelID = levelID;
+		PlayerManager.Instance.currentPlayer.currentProgress = 0;
+		play.Run("click ButtonMapMenu", "click ButtonMainMenuContinue", "wait 1");
+		return play;
+	}
+
+	/// <summary>A pointer command at world point p.</summary>
+	public static string At(string command, Vector3 p)
+	{
+		return command + " " + p.x.ToString(CultureInfo.InvariantCulture) + " " + p.y.ToString(CultureInfo.InvariantCulture);
+	}
+
+	public static string[] Press(Vector3 p)
+	{
+		return new[] { At("down", p), At("up", p) };
+	}
+
+	/// <summary>Half a unit above the top of the object's box, where a press finds nothing.</summary>
+	public static Vector3 JustAbove(Component c)
+	{
+		return c.transform.position + new Vector3(0, c.GetComponent<BoxCollider2D>().size.y * c.transform.lossyScale.y / 2 + 0.5f, 0);
 	}
 
 	/// <summary>Runs the commands and returns what they printed.</summary>
