@@ -81,7 +81,7 @@ public class Candy : MonoBehaviour {
 	{
 		IsFlicker = b;
 		// Fetches the renderer again, so SetAlpha works even if Start has not run yet.
-		sr = GetComponent<SpriteRenderer>() as SpriteRenderer;
+		sr = GetComponent<SpriteRenderer>();
 	}
 	//------------------------------------
 	public void SetAlpha(float a)
@@ -95,7 +95,7 @@ public class Candy : MonoBehaviour {
 	//------------------------------------
 	void Start () {
 		if (sr == null)
-			sr = GetComponent<SpriteRenderer> () as SpriteRenderer;
+			sr = GetComponent<SpriteRenderer> ();
 	}
 	//------------------------------------
 	// Update is called once per frame

@@ -188,7 +188,7 @@ public class ChineseCharacterGameManager : MonoBehaviour
 		foreach (PIECESTRUCE p in cPiecesList)
 		{
 			//create GrayPiece
-			newObject = (GameObject)Instantiate(prefabGrayPiece);
+			newObject = Instantiate(prefabGrayPiece);
 			Jigsaw1GrayPiece sourcePiece = newObject.GetComponent<Jigsaw1GrayPiece>();
 			sourcePiece.sr=newObject.GetComponent<SpriteRenderer>();
 			sourcePiece.id=p.id;
@@ -199,7 +199,7 @@ public class ChineseCharacterGameManager : MonoBehaviour
 			grayPiecesList.Add(sourcePiece);
 			
 			//create ColorPiece
-			newObject = (GameObject)Instantiate(prefabColorPiece);
+			newObject = Instantiate(prefabColorPiece);
 			Jigsaw1ColorPiece txtPiece = newObject.GetComponent<Jigsaw1ColorPiece>();
 			txtPiece.sr=newObject.GetComponent<SpriteRenderer>();
 			txtPiece.id=p.id;

@@ -292,13 +292,13 @@ public class DifferManager : MonoBehaviour
 	public void CreateSelectedCircle(DifferItem item, DifferItem mirrorItem)
 	{
 		GameObject newObject = null;
-		newObject = (GameObject)Instantiate(prefabChecked);
+		newObject = Instantiate(prefabChecked);
 		float tmpx, tmpy;
 		tmpx = item.transform.position.x;
 		tmpy = item.transform.position.y;
 		newObject.transform.position = new Vector3(tmpx, tmpy, 0);
 		
-		newObject = (GameObject)Instantiate(prefabChecked);
+		newObject = Instantiate(prefabChecked);
 		tmpx = mirrorItem.transform.position.x;
 		tmpy = mirrorItem.transform.position.y;
 		newObject.transform.position = new Vector3(tmpx, tmpy, 0);

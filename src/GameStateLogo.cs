@@ -78,7 +78,7 @@ public class GameStateLogo : FSMGameState {
             else
             {
                 logoIndex++;
-                UnitySingletonPersistent<UIManager>.Instance.dialogLogo.GetComponent<Image>().sprite = logoSpritesDict[logoIndex] as Sprite;
+                UnitySingletonPersistent<UIManager>.Instance.dialogLogo.GetComponent<Image>().sprite = logoSpritesDict[logoIndex];
                 startTime = Time.time;
             }
         }
@@ -169,7 +169,7 @@ public class GameStateLogo : FSMGameState {
         if (logoSpritesDict.Count > 0)
         {
             logoIndex = 1;
-            UnitySingletonPersistent<UIManager>.Instance.dialogLogo.GetComponent<Image>().sprite = logoSpritesDict[logoIndex] as Sprite;
+            UnitySingletonPersistent<UIManager>.Instance.dialogLogo.GetComponent<Image>().sprite = logoSpritesDict[logoIndex];
         }
     }
 

@@ -187,9 +187,9 @@ public class JigsawCircleGameManager : MonoBehaviour {
         // The grid is centred on the origin, then shifted by the frame offset.
         for (int i = 0; i < XNumber; i++) {
 			for (int j = 0; j < YNumber; j++) {
-				GameObject newBox = Instantiate(prefabPiece) as GameObject;
+				GameObject newBox = Instantiate(prefabPiece);
 				JigsawCirclePiece script = newBox.GetComponent<JigsawCirclePiece> ();
-				script.sr = newBox.GetComponent<SpriteRenderer>() as SpriteRenderer;
+				script.sr = newBox.GetComponent<SpriteRenderer>();
 				// With 7 columns of 140 the grid spans -490 to 490, so the first centre is -420
 				// and the last is 420; the 5 rows span -350 to 350, plus 50 upward.
 				float positionX = -1 * (CheckerWidth * XNumber /2) + CheckerWidth/2 + i * CheckerWidth+FrameOffsetX;
@@ -209,7 +209,7 @@ public class JigsawCircleGameManager : MonoBehaviour {
 	}
 
 	public void CopySprite(JigsawCirclePiece piece){
-		SpriteRenderer backgroundSr = BackgroundObject.GetComponent<SpriteRenderer> () as SpriteRenderer;
+		SpriteRenderer backgroundSr = BackgroundObject.GetComponent<SpriteRenderer> ();
 		float width = backgroundSr.bounds.size.x;
 		float height = backgroundSr.bounds.size.y;
 		// Converts the tile's world position to a pixel corner in the background texture, assuming

@@ -12,7 +12,7 @@ public class JigsawCirclePiece : MonoBehaviour {
 		// Already set by the manager when the tile is created; this covers tiles placed another
 		// way.
 		if (sr == null)
-			sr = GetComponent<SpriteRenderer> () as SpriteRenderer;
+			sr = GetComponent<SpriteRenderer> ();
 	}
 
 }

@@ -204,20 +204,20 @@ public class PairGameManager : MonoBehaviour {
 	
 	public void LoadSprite(int levelID)
 	{
-		SpriteBackground = (Sprite)Resources.Load<Sprite>("PairBackground" + levelID.ToString());
-		SpriteLevelCover = (Sprite)Resources.Load<Sprite>("Level" + levelID.ToString() + "Cover");
-		SpriteLevelID1 = (Sprite)Resources.Load<Sprite>("Level" + levelID.ToString() + "ID1");
-		SpriteLevelID2 = (Sprite)Resources.Load<Sprite>("Level" + levelID.ToString() + "ID2");
-		SpriteLevelID3 = (Sprite)Resources.Load<Sprite>("Level" + levelID.ToString() + "ID3");
-		SpriteLevelID4 = (Sprite)Resources.Load<Sprite>("Level" + levelID.ToString() + "ID4");
-		SpriteLevelID5 = (Sprite)Resources.Load<Sprite>("Level" + levelID.ToString() + "ID5");
-		SpriteLevelID6 = (Sprite)Resources.Load<Sprite>("Level" + levelID.ToString() + "ID6");
-		SpriteLevelID7 = (Sprite)Resources.Load<Sprite>("Level" + levelID.ToString() + "ID7");
-		SpriteLevelID8 = (Sprite)Resources.Load<Sprite>("Level" + levelID.ToString() + "ID8");
-		SpriteLevelID9 = (Sprite)Resources.Load<Sprite>("Level" + levelID.ToString() + "ID9");
-		SpriteLevelID10 = (Sprite)Resources.Load<Sprite>("Level" + levelID.ToString() + "ID10");
-		SpriteLevelID11 = (Sprite)Resources.Load<Sprite>("Level" + levelID.ToString() + "ID11");
-		SpriteLevelID12 = (Sprite)Resources.Load<Sprite>("Level" + levelID.ToString() + "ID12");
+		SpriteBackground = Resources.Load<Sprite>("PairBackground" + levelID.ToString());
+		SpriteLevelCover = Resources.Load<Sprite>("Level" + levelID.ToString() + "Cover");
+		SpriteLevelID1 = Resources.Load<Sprite>("Level" + levelID.ToString() + "ID1");
+		SpriteLevelID2 = Resources.Load<Sprite>("Level" + levelID.ToString() + "ID2");
+		SpriteLevelID3 = Resources.Load<Sprite>("Level" + levelID.ToString() + "ID3");
+		SpriteLevelID4 = Resources.Load<Sprite>("Level" + levelID.ToString() + "ID4");
+		SpriteLevelID5 = Resources.Load<Sprite>("Level" + levelID.ToString() + "ID5");
+		SpriteLevelID6 = Resources.Load<Sprite>("Level" + levelID.ToString() + "ID6");
+		SpriteLevelID7 = Resources.Load<Sprite>("Level" + levelID.ToString() + "ID7");
+		SpriteLevelID8 = Resources.Load<Sprite>("Level" + levelID.ToString() + "ID8");
+		SpriteLevelID9 = Resources.Load<Sprite>("Level" + levelID.ToString() + "ID9");
+		SpriteLevelID10 = Resources.Load<Sprite>("Level" + levelID.ToString() + "ID10");
+		SpriteLevelID11 = Resources.Load<Sprite>("Level" + levelID.ToString() + "ID11");
+		SpriteLevelID12 = Resources.Load<Sprite>("Level" + levelID.ToString() + "ID12");
 	}
 
 	public void UserInput()

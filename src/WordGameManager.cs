@@ -476,7 +476,7 @@ public class WordGameManager : MonoBehaviour
 		
 		for (int x = 0; x < XNumber; x++) {
 			for (int y = 0; y < YNumber; y++) {
-				goTemp = Instantiate (prefabChar) as GameObject;
+				goTemp = Instantiate (prefabChar);
 				
 				WordChar wordCharTemp = goTemp.GetComponent<WordChar> ();
 				
@@ -502,7 +502,7 @@ public class WordGameManager : MonoBehaviour
 		int wordCounter = 0;
 		
 		foreach (string strTemp in wordList) {
-			goTemp = Instantiate(prefabWord) as GameObject;
+			goTemp = Instantiate(prefabWord);
 				
 			wordwordTemp = goTemp.GetComponent<WordWord>();
 			
