@@ -456,7 +456,7 @@ using Debug = System.Diagnostics.Debug;
 
         public void LevelActive(int levelid) {
             // The aspect is forced to 16:9, i.e. 1.7777778.
-            Camera.main.aspect = 1.7777778f;
+            Camera.main.aspect = 16f / 9f;
 
             Transform child;
             int _currentLevelID = (levelid + 1) / 2;

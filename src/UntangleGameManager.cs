@@ -80,7 +80,7 @@ public class UntangleGameManager : MonoBehaviour
   public void InitUI()
   {
     // Forces a 16:9 aspect so the fixed world-unit frame fits the view.
-    Camera.main.aspect = 1.7777778f;
+    Camera.main.aspect = 16f / 9f;
     this.isShowSkip = false;
     // Overrides the 30 second field default with the configured skip time.
     this.timeLeft = UnitySingletonPersistent<ConfigManager>.Instance.GetSkipTime();

@@ -261,7 +261,7 @@ public class WordGameManager : MonoBehaviour
 	{
 		// Forces a 16:9 camera so the fixed world positions of the grid and word list fit the
 		// view.
-		Camera.main.aspect = 1.7777778f;
+		Camera.main.aspect = 16f / 9f;
 
 		isShowSkip = false;
 
