@@ -70,14 +70,14 @@ public class ButtonRecharge : MonoBehaviour {
         img.color = rechargeColor;
 
         // Fraction of time elapsed, e.g. 2.5 s into a 5 s recharge gives a fill of 0.5.
-        float alph = (Time.time - startTime) / rechargeTime;
-        if (alph >= 1f)
+        float fill = (Time.time - startTime) / rechargeTime;
+        if (fill >= 1f)
         {
-            alph = 1f;
+            fill = 1f;
             // Capped at 1 and recharge ends here, which also stops further Update calls.
             EndRecharge();
         }
-        img.fillAmount = alph;
+        img.fillAmount = fill;
     }
 
     public void StartRecharge()

@@ -189,28 +189,28 @@ public class ChineseCharacterGameManager : MonoBehaviour
 		{
 			//create GrayPiece
 			newObject = Instantiate(prefabGrayPiece);
-			Jigsaw1GrayPiece sourcePiece = newObject.GetComponent<Jigsaw1GrayPiece>();
-			sourcePiece.sr=newObject.GetComponent<SpriteRenderer>();
-			sourcePiece.id=p.id;
-			ChangPieceSprite(sourcePiece);			
+			Jigsaw1GrayPiece grayPiece = newObject.GetComponent<Jigsaw1GrayPiece>();
+			grayPiece.sr=newObject.GetComponent<SpriteRenderer>();
+			grayPiece.id=p.id;
+			ChangPieceSprite(grayPiece);			
 			tmpx = p.x;
 			tmpy = p.y;
-			sourcePiece.transform.position = new Vector3(tmpx, tmpy, 0);
-			grayPiecesList.Add(sourcePiece);
+			grayPiece.transform.position = new Vector3(tmpx, tmpy, 0);
+			grayPiecesList.Add(grayPiece);
 			
 			//create ColorPiece
 			newObject = Instantiate(prefabColorPiece);
-			Jigsaw1ColorPiece txtPiece = newObject.GetComponent<Jigsaw1ColorPiece>();
-			txtPiece.sr=newObject.GetComponent<SpriteRenderer>();
-			txtPiece.id=p.id;
-			ChangPieceSprite(txtPiece);
+			Jigsaw1ColorPiece colorPiece = newObject.GetComponent<Jigsaw1ColorPiece>();
+			colorPiece.sr=newObject.GetComponent<SpriteRenderer>();
+			colorPiece.id=p.id;
+			ChangPieceSprite(colorPiece);
 			//random position
 			tmpx =(bgSr.bounds.size.x/2)*0.65f;
 			tmpy =(bgSr.bounds.size.y/2)*0.65f;
 			tmpx = UnityEngine.Random.Range(-1*tmpx, tmpx);
 			tmpy = UnityEngine.Random.Range(-1*tmpy, tmpy);
-			txtPiece.transform.position = new Vector3(tmpx, tmpy, 0);
-			colorPiecesList.Add(txtPiece);
+			colorPiece.transform.position = new Vector3(tmpx, tmpy, 0);
+			colorPiecesList.Add(colorPiece);
 			//Change BoxCollider 2D To PolygonCollider 2D automatically
 			Destroy(newObject.GetComponent<BoxCollider2D>());
 			newObject.AddComponent<PolygonCollider2D>();
@@ -254,9 +254,9 @@ public class ChineseCharacterGameManager : MonoBehaviour
 				pieces = new PIECESTRUCE();
 				string pieceValue = parameter[1].Trim();
 				string[] piecesArray = pieceValue.Split(',');
-				foreach (string obje in piecesArray)
+				foreach (string keyValue in piecesArray)
 				{
-					string[] pValue = obje.Split(':');
+					string[] pValue = keyValue.Split(':');
 					if(pValue[0].Trim() == "id")
 					{
 						pieces.id = Convert.ToInt32(pValue[1].Trim());

@@ -334,7 +334,7 @@ public class DifferManager : MonoBehaviour
 	
 	public void CreateParticleSystem(Vector3 startPosition, string particleSystemType)
 	{
-		ExtendGameObject temp = UnitySingletonPersistent<ObjectManager>.Instance.GetObjectFromPool(prefabMyFlyParticle, OBJECTTYPE.MYFLYPARTICLE);
+		ExtendGameObject particleObject = UnitySingletonPersistent<ObjectManager>.Instance.GetObjectFromPool(prefabMyFlyParticle, OBJECTTYPE.MYFLYPARTICLE);
 		if(particleSystemType == "hint")
 		{
 			GameObject currentLevelBackground = null;
@@ -363,8 +363,8 @@ public class DifferManager : MonoBehaviour
 					if(!item.isFound)
 					{
 						destinationPosition = item.transform.position;
-						temp.transform.position = startPosition;
-						((MyFlyParticle)temp.mainBehaviour).StartHintSystem(destinationPosition);
+						particleObject.transform.position = startPosition;
+						((MyFlyParticle)particleObject.mainBehaviour).StartHintSystem(destinationPosition);
 						break;
 					}
 				}

@@ -12,15 +12,15 @@ public class GameStateGiftShop : FSMGameState
     public override void OnEnter()
     {
         UnitySingletonPersistent<UIManager>.Instance.dialogGift.SetActive(true);
-        Text x = UnitySingletonPersistent<UIManager>.Instance.dialogGift.transform.Find("TextCoins").GetComponent<Text>();
-        x.text = UnitySingletonPersistent<PlayerManager>.Instance.currentPlayer.totalCoins.ToString();
+        Text coinsText = UnitySingletonPersistent<UIManager>.Instance.dialogGift.transform.Find("TextCoins").GetComponent<Text>();
+        coinsText.text = UnitySingletonPersistent<PlayerManager>.Instance.currentPlayer.totalCoins.ToString();
 
         // Gifts are numbered 1 to 15; priceDict is keyed by that number, while currentGifts is
         // indexed from zero, so it holds at least 15 chars.
         for (int i = 1; i < 16; i++)
         {
-            Text y = UnitySingletonPersistent<UIManager>.Instance.dialogGift.transform.Find("TextGift"+i.ToString()).GetComponent<Text>();
-            y.text = UnitySingletonPersistent<ConfigManager>.Instance.priceDict[i].ToString();
+            Text priceText = UnitySingletonPersistent<UIManager>.Instance.dialogGift.transform.Find("TextGift"+i.ToString()).GetComponent<Text>();
+            priceText.text = UnitySingletonPersistent<ConfigManager>.Instance.priceDict[i].ToString();
         }
 
         for (int i = 1; i < 16; i++)
@@ -85,8 +85,8 @@ public class GameStateGiftShop : FSMGameState
                 // persists.
                 UnitySingletonPersistent<PlayerManager>.Instance.SavePlayerData(UnitySingletonPersistent<PlayerManager>.Instance.playerName);
 
-                Text x = UnitySingletonPersistent<UIManager>.Instance.dialogGift.transform.Find("TextCoins").GetComponent<Text>();
-                x.text = UnitySingletonPersistent<PlayerManager>.Instance.currentPlayer.totalCoins.ToString();
+                Text coinsText = UnitySingletonPersistent<UIManager>.Instance.dialogGift.transform.Find("TextCoins").GetComponent<Text>();
+                coinsText.text = UnitySingletonPersistent<PlayerManager>.Instance.currentPlayer.totalCoins.ToString();
 
                 // Buy buttons depend on the balance, so they are recomputed after it changes.
                 RefreshGiftShop(); // refresh shop
@@ -103,8 +103,8 @@ public class GameStateGiftShop : FSMGameState
 
                 UnitySingletonPersistent<PlayerManager>.Instance.SavePlayerData(UnitySingletonPersistent<PlayerManager>.Instance.playerName);
 
-                Text x = UnitySingletonPersistent<UIManager>.Instance.dialogGift.transform.Find("TextCoins").GetComponent<Text>();
-                x.text = UnitySingletonPersistent<PlayerManager>.Instance.currentPlayer.totalCoins.ToString();
+                Text coinsText = UnitySingletonPersistent<UIManager>.Instance.dialogGift.transform.Find("TextCoins").GetComponent<Text>();
+                coinsText.text = UnitySingletonPersistent<PlayerManager>.Instance.currentPlayer.totalCoins.ToString();
 
                 RefreshGiftShop(); // refresh shop
             }

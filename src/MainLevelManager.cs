@@ -751,7 +751,7 @@ using Debug = System.Diagnostics.Debug;
             int _currentLevelID = (UnitySingletonPersistent<PlayerManager>.Instance.currentPlayer.currentLevelID + 1) / 2;
             // Cats are stored three per scene. The index is (scene - 1) * 3 + catID - 1, so cat 3
             // of scene 2 goes to slot 5. catID is expected to be 1 to 3.
-            int currentLevelID = (_currentLevelID - 1) * 3 + catID - 1;
+            int catIndex = (_currentLevelID - 1) * 3 + catID - 1;
 
             UnitySingletonPersistent<UIManager>.Instance.dialogMainLevelPanel.transform.Find("Cat" + catID.ToString()).gameObject.SetActive(true);
             this.CatsFoundedCount++;
@@ -759,7 +759,7 @@ using Debug = System.Diagnostics.Debug;
             UnitySingletonPersistent<PlayerManager>.Instance.currentPlayer.totalCoins += UnitySingletonPersistent<ConfigManager>.Instance.catFoundBonus;
 
             char[] cats = UnitySingletonPersistent<PlayerManager>.Instance.currentPlayer.currentCats.ToCharArray();
-            cats[currentLevelID] = '1';
+            cats[catIndex] = '1';
             UnitySingletonPersistent<PlayerManager>.Instance.currentPlayer.currentCats = new string(cats);
             UnitySingletonPersistent<PlayerManager>.Instance.SavePlayerData(UnitySingletonPersistent<PlayerManager>.Instance.playerName);
 
@@ -868,8 +868,8 @@ using Debug = System.Diagnostics.Debug;
                 int _currentLevelID = (UnitySingletonPersistent<PlayerManager>.Instance.currentPlayer.currentLevelID + 1 ) / 2;
                 // The slot formula matches CatFound's, so (scene - 1) * 3 + i - 1 points at this
                 // cat's saved flag.
-                int currentLevelID = (_currentLevelID - 1) * 3 + i - 1;
-                if(UnitySingletonPersistent<PlayerManager>.Instance.currentPlayer.currentCats[currentLevelID] == '0') {
+                int catIndex = (_currentLevelID - 1) * 3 + i - 1;
+                if(UnitySingletonPersistent<PlayerManager>.Instance.currentPlayer.currentCats[catIndex] == '0') {
                     // catDict must hold keys 1, 2 and 3 for the current scene, or the indexer
                     // throws KeyNotFoundException.
                     catDict[i].gameObject.SetActive(true);
@@ -887,8 +887,8 @@ using Debug = System.Diagnostics.Debug;
         public void ResetAnimalBoard() {
             // "AnimbalBoard" is the name of the large popup under levelsObject. It is a different
             // object from the board hidden in the scene and from the "AnimalBoard" panel icon.
-            Transform levelTrans = this.levelsObject.transform.Find("AnimbalBoard");
-            levelTrans.gameObject.SetActive(false);
+            Transform animalBoardTrans = this.levelsObject.transform.Find("AnimbalBoard");
+            animalBoardTrans.gameObject.SetActive(false);
 
             int _currentLevelID = (UnitySingletonPersistent<PlayerManager>.Instance.currentPlayer.currentLevelID + 1) / 2;
             int currentLevelID = _currentLevelID - 1;
@@ -903,7 +903,7 @@ using Debug = System.Diagnostics.Debug;
                 // The popup sprite is loaded only when the board is not found yet, since only then
                 // can it be shown.
                 Sprite miscSprite = Resources.Load<Sprite>("AnimalBoard/Level" + _currentLevelID.ToString() + "_AnimalBoard");
-                levelTrans.GetComponent<SpriteRenderer>().sprite = miscSprite;
+                animalBoardTrans.GetComponent<SpriteRenderer>().sprite = miscSprite;
             } else {
                 this.ABFoundedCount++;
 

@@ -86,16 +86,16 @@ public class UIManager : UnitySingletonPersistent<UIManager>
 			Transform panel = dialogChangePlayer.transform.Find("Player" + i.ToString());
 
 			Image img = panel.GetComponent<Image>();
-			InputField text = panel.GetComponent<InputField>();
+			InputField nameField = panel.GetComponent<InputField>();
 			if (i <= UnitySingletonPersistent<ConfigManager>.Instance.userList.Count) {
-				text.text = UnitySingletonPersistent<ConfigManager>.Instance.userList[i - 1].Trim();
+				nameField.text = UnitySingletonPersistent<ConfigManager>.Instance.userList[i - 1].Trim();
 			} else {
-				text.text = string.Empty;
+				nameField.text = string.Empty;
 			}
 			img.color = clearColor;
 			// Names are compared after Trim. An empty player name never highlights a row, so blank
 			// slots stay clear.
-			if (text.text == UnitySingletonPersistent<PlayerManager>.Instance.playerName && UnitySingletonPersistent<PlayerManager>.Instance.playerName != string.Empty) {
+			if (nameField.text == UnitySingletonPersistent<PlayerManager>.Instance.playerName && UnitySingletonPersistent<PlayerManager>.Instance.playerName != string.Empty) {
 				img.color = hightlightColor;
 			}
 		}
