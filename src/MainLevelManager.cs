@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
 using UnityEngine.UI;
-using Debug = System.Diagnostics.Debug;
 
 //-------------------------------------------------------------------------
     public class MainLevelManager:MonoBehaviour {
