@@ -233,7 +233,7 @@ public class ChineseCharacterGameManager : MonoBehaviour
 	/// </summary>
 	public void ReadLevel(int levelID, ref List<PIECESTRUCE>pieceList)
 	{
-		PIECESTRUCE pieces;
+		PIECESTRUCE piece;
 		string settingsPath = "Level/ChineseCharacter-level"+levelID;
         TextAsset txtAsset = (TextAsset)Resources.Load(settingsPath, typeof(TextAsset));
         // Every common line ending is listed so the file parses the same whatever platform saved
@@ -251,7 +251,7 @@ public class ChineseCharacterGameManager : MonoBehaviour
 			string[] parameter = pLine.Split('=');
 			if(parameter[0].Trim()=="object")
 			{
-				pieces = new PIECESTRUCE();
+				piece = new PIECESTRUCE();
 				string pieceValue = parameter[1].Trim();
 				string[] piecesArray = pieceValue.Split(',');
 				foreach (string keyValue in piecesArray)
@@ -259,23 +259,23 @@ public class ChineseCharacterGameManager : MonoBehaviour
 					string[] pValue = keyValue.Split(':');
 					if(pValue[0].Trim() == "id")
 					{
-						pieces.id = Convert.ToInt32(pValue[1].Trim());
+						piece.id = Convert.ToInt32(pValue[1].Trim());
 					}
 					else if(pValue[0].Trim() == "x")
 					{
 						// The level file writes a dot for the decimal separator, whatever the culture.
-						pieces.x = Convert.ToSingle(pValue[1].Trim(), System.Globalization.CultureInfo.InvariantCulture);
+						piece.x = Convert.ToSingle(pValue[1].Trim(), System.Globalization.CultureInfo.InvariantCulture);
 					}
 					else if(pValue[0].Trim() == "y")
 					{
-						pieces.y = Convert.ToSingle(pValue[1].Trim(), System.Globalization.CultureInfo.InvariantCulture);
+						piece.y = Convert.ToSingle(pValue[1].Trim(), System.Globalization.CultureInfo.InvariantCulture);
 					}
 					else
 					{
 						
 					}
 				}
-				pieceList.Add(pieces);
+				pieceList.Add(piece);
 			}
         }
 	}

@@ -5,11 +5,11 @@ public class DontDestroy : MonoBehaviour {
     void Awake()
     {
         // only one dialog object to singleton
-        GameObject[] go = GameObject.FindGameObjectsWithTag("TagUICanvas");
+        GameObject[] canvases = GameObject.FindGameObjectsWithTag("TagUICanvas");
 
         // A count above one means a canvas with this tag already survived an earlier scene load,
         // so this copy removes itself.
-        if (go.Length > 1)
+        if (canvases.Length > 1)
         {
             // Destroy only takes effect at the end of the frame, so the duplicate still reaches
             // DontDestroyOnLoad below before it goes away.

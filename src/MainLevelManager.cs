@@ -205,20 +205,20 @@ using UnityEngine.UI;
             // number. For example, IDs 5 and 6 both give 3, and subtracting 1 gives the zero-based
             // slot 2 in the per-scene progress strings.
             int _currentLevelID = (UnitySingletonPersistent<PlayerManager>.Instance.currentPlayer.currentLevelID + 1) / 2;
-            int currentLevelID = _currentLevelID - 1;
+            int sceneIndex = _currentLevelID - 1;
 
             // levelHistory holds one digit per scene that counts completions. It steps 0→1→2→3,
             // and any other character becomes '4', so the count tops out at 4. The string must be
             // at least as long as the scene count, or indexing throws.
             char[] levelHistory = UnitySingletonPersistent<PlayerManager>.Instance.currentPlayer.levelHistory.ToCharArray();
-            if (levelHistory[currentLevelID] == '0') {
-                levelHistory[currentLevelID] = '1';
-            } else if (levelHistory[currentLevelID] == '1') {
-                levelHistory[currentLevelID] = '2';
-            } else if (levelHistory[currentLevelID] == '2') {
-                levelHistory[currentLevelID] = '3';
+            if (levelHistory[sceneIndex] == '0') {
+                levelHistory[sceneIndex] = '1';
+            } else if (levelHistory[sceneIndex] == '1') {
+                levelHistory[sceneIndex] = '2';
+            } else if (levelHistory[sceneIndex] == '2') {
+                levelHistory[sceneIndex] = '3';
             } else {
-                levelHistory[currentLevelID] = '4';
+                levelHistory[sceneIndex] = '4';
             }
             UnitySingletonPersistent<PlayerManager>.Instance.currentPlayer.levelHistory = new string(levelHistory);
 
@@ -226,11 +226,11 @@ using UnityEngine.UI;
             // is always 1 to 3 here, so the empty else branch never runs.
             char[] currentStars = UnitySingletonPersistent<PlayerManager>.Instance.currentPlayer.currentStars.ToCharArray();
             if (stars == 1) {
-                currentStars[currentLevelID] = '1';
+                currentStars[sceneIndex] = '1';
             } else if (stars == 2) {
-                currentStars[currentLevelID] = '2';
+                currentStars[sceneIndex] = '2';
             } else if (stars == 3) {
-                currentStars[currentLevelID] = '3';
+                currentStars[sceneIndex] = '3';
             } else {
                 
             }
@@ -562,10 +562,10 @@ using UnityEngine.UI;
                 obj.GetComponent<SpriteRenderer>().sprite = null;
 
                 if (obj.name == "Sub2" || obj.name == "Sub3" || obj.name == "Sub4") {
-                    foreach (Transform obj2 in obj)
+                    foreach (Transform subObj in obj)
                     {
-                        obj2.gameObject.SetActive(false);
-                        obj2.GetComponent<SpriteRenderer>().sprite = null;
+                        subObj.gameObject.SetActive(false);
+                        subObj.GetComponent<SpriteRenderer>().sprite = null;
                     }
                 }
             }
@@ -782,9 +782,9 @@ using UnityEngine.UI;
             // The board awards catFoundBonus as well.
             UnitySingletonPersistent<PlayerManager>.Instance.currentPlayer.totalCoins += UnitySingletonPersistent<ConfigManager>.Instance.catFoundBonus;
 
-            int currentLevelID = _currentLevelID - 1;
+            int sceneIndex = _currentLevelID - 1;
             char[] animalBoards = UnitySingletonPersistent<PlayerManager>.Instance.currentPlayer.currentAnimalBoard.ToCharArray();
-            animalBoards[currentLevelID] = '1';
+            animalBoards[sceneIndex] = '1';
             UnitySingletonPersistent<PlayerManager>.Instance.currentPlayer.currentAnimalBoard = new string(animalBoards);
             UnitySingletonPersistent<PlayerManager>.Instance.SavePlayerData(UnitySingletonPersistent<PlayerManager>.Instance.playerName);
 
@@ -890,8 +890,8 @@ using UnityEngine.UI;
             animalBoardTrans.gameObject.SetActive(false);
 
             int _currentLevelID = (UnitySingletonPersistent<PlayerManager>.Instance.currentPlayer.currentLevelID + 1) / 2;
-            int currentLevelID = _currentLevelID - 1;
-            if (UnitySingletonPersistent<PlayerManager>.Instance.currentPlayer.currentAnimalBoard[currentLevelID] == '0') {
+            int sceneIndex = _currentLevelID - 1;
+            if (UnitySingletonPersistent<PlayerManager>.Instance.currentPlayer.currentAnimalBoard[sceneIndex] == '0') {
                 HiddenItem animalBoardItem = GetLevelAnimalBoard();
                 if(animalBoardItem != null) {
                     animalBoardItem.gameObject.SetActive(true);
