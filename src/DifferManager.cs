@@ -120,8 +120,7 @@ public class DifferManager : MonoBehaviour
 		{
 			UIDescription = UnitySingletonPersistent<UIManager>.Instance.dialogDifferLevelPanel.transform.Find("LevelPanel/Description").gameObject; 
 		}
-		int itemCnt = itemList.Count;
-		UIDescription.GetComponent<Text>().text = UnitySingletonPersistent<LanguageManager>.Instance.GetValue("minigame_differ_desc")+" ("+itemCnt+")";
+		UIDescription.GetComponent<Text>().text = UnitySingletonPersistent<LanguageManager>.Instance.GetValue("minigame_differ_desc")+" ("+itemList.Count+")";
 	}
 	
 	public void LoadPrefab()

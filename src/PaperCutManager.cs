@@ -77,8 +77,7 @@ public class PaperCutManager : MonoBehaviour {
 		{
 			UIDescription = UnitySingletonPersistent<UIManager>.Instance.dialogDifferLevelPanel.transform.Find("LevelPanel/Description").gameObject;
 		}
-		int animalPrint = animalLeft;
-		UIDescription.GetComponent<Text>().text = UnitySingletonPersistent<LanguageManager>.Instance.GetValue("minigame_papercut_desc") + " (" + animalPrint.ToString() + ")";
+		UIDescription.GetComponent<Text>().text = UnitySingletonPersistent<LanguageManager>.Instance.GetValue("minigame_papercut_desc") + " (" + animalLeft.ToString() + ")";
 	}
 
 	public void LoadPrefab()
