@@ -69,7 +69,7 @@ public class StateAndPlayerRuleTests
 			GameObject prefab = Engine.CreatePrefab("TestKeeper");
 			prefab.AddComponent<KeeperReader>();
 			prefab.AddComponent<Keeper>();
-			GameObject made = (GameObject)UnityEngine.Object.Instantiate(prefab);
+			GameObject made = UnityEngine.Object.Instantiate(prefab);
 			Engine.RunFrame(1f / 60f);
 			Assert.Same(made.GetComponent<Keeper>(), Keeper.Instance);
 		}
